@@ -117,7 +117,7 @@ namespace DRATEREX.LabelEditor
                 strokeFillTab.ItemCornerRadius = _barcodeItem.CornerRadius.TopLeft;
                 strokeFillTab.ItemStrokeColor = _barcodeItem.BorderColor;
                 strokeFillTab.ItemStrokeThickness = _barcodeItem.BorderThickness.Left;
-                foreColorCB.SelectedItem = _barcodeItem.ForeColor.ToString();
+                foreColorCB.SelectedValue = _barcodeItem.ForeColor.ToString();
 
                 positionTab.ItemX = _barcodeItem.X;
                 positionTab.ItemY = _barcodeItem.Y;
@@ -125,8 +125,8 @@ namespace DRATEREX.LabelEditor
                 sizeTab.ItemHeight = _barcodeItem.Height;
                 sizeTab.ItemRotationAngle = _barcodeItem.RotationAngle;
 
-                barcodeSizingCB.SelectedItem = _barcodeItem.Sizing.ToString();
-                barcodeAlignmentCB.SelectedItem = _barcodeItem.BarcodeAlignment.ToString();
+                barcodeSizingCB.SelectedValue = _barcodeItem.Sizing.ToString();
+                barcodeAlignmentCB.SelectedValue = _barcodeItem.BarcodeAlignment.ToString();
 
                 dataBindingTab.BindingData = _barcodeItem.DataField;
                 dataBindingTab.ItemDataFieldFormatString = _barcodeItem.DataFieldFormatString;

@@ -33,7 +33,7 @@ namespace DRATEREX.LabelEditor
                 _currentLabelUnit = value;
                 // The field is set before the selection. If the change handler fires, it converts
                 // from the new unit to itself and the numbers keep their scale.
-                unitCB.SelectedItem = _currentLabelUnit.ToString();
+                unitCB.SelectedValue = _currentLabelUnit.ToString();
             }
         }
 

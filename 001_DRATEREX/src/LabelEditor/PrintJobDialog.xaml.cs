@@ -1,7 +1,5 @@
-using Defender;
 using DRATEREX.Properties;
 using Microsoft.Win32;
-using Neodynamic.Windows.ThermalLabelEditor.Database;
 using PrintServiceLib;
 using System;
 using System.Data;
@@ -129,7 +127,7 @@ namespace DRATEREX.LabelEditor
                     break;
                 case CommunicationType.Network:
                     Dispatcher.BeginInvoke((Action)(() => printCommunicationTabControl.SelectedIndex = 3));
-                    IPAddressTB.Text = settings.NetworkIPAddress.ToString();
+                    IPAddressTB.Text = settings.NetworkIPAddress?.ToString() ?? settings.PrinterName;
                     IPPortTB.Text = settings.NetworkPort.ToString();
                     break;
 

@@ -54,8 +54,8 @@ namespace DRATEREX.LabelEditor {
                 strokeFillTab.ItemStrokeThickness = _textItem.BorderThickness.Left;
 
                 // Matched by string because each ItemsSource holds enum names, filled in
-                // Window_Loaded.
-                foreColorCB.SelectedItem = _textItem.ForeColor.ToString();
+                // Window_Loaded. SelectedValue waits for those names; SelectedItem would be dropped.
+                foreColorCB.SelectedValue = _textItem.ForeColor.ToString();
 
                 positionTab.ItemX = _textItem.X;
                 positionTab.ItemY = _textItem.Y;
@@ -63,8 +63,8 @@ namespace DRATEREX.LabelEditor {
                 sizeTab.ItemHeight = _textItem.Height;
                 sizeTab.ItemRotationAngle = _textItem.RotationAngle;
 
-                textSizingCB.SelectedItem = _textItem.Sizing.ToString();
-                alignmentCB.SelectedItem = _textItem.TextAlignment.ToString();
+                textSizingCB.SelectedValue = _textItem.Sizing.ToString();
+                alignmentCB.SelectedValue = _textItem.TextAlignment.ToString();
 
                 dataBindingTab.BindingData = _textItem.DataField;
                 dataBindingTab.ItemDataFieldFormatString = _textItem.DataFieldFormatString;
