@@ -295,8 +295,8 @@ namespace DRATEREX.LabelEditor
                 if (dialog.ShowDialog() != true)
                     return;
 
-                _lastPrinterSettings = dialog.PrinterSettings;
-                _lastUploadUsedFonts = dialog.UploadUsedFonts;
+                var printerSettings = _lastPrinterSettings = dialog.PrinterSettings;
+                var uploadUsedFonts = _lastUploadUsedFonts = dialog.UploadUsedFonts;
                 _lastDatabaseSettings = dialog.DatabaseSettings ?? _lastDatabaseSettings;
 
                 var dataSourceType = dialog.DataSourceType;
@@ -310,13 +310,11 @@ namespace DRATEREX.LabelEditor
                         data = dialog.LoadedXmlData;
                         break;
                     case DataSourceType.Database:
-                        data = dialog.DatabaseSettings;
+                        data = _lastDatabaseSettings;
                         break;
                 }
 
                 StatusBarMessage.Working(Localization.PrintLabel);
-                var printerSettings = dialog.PrinterSettings;
-                var uploadUsedFonts = dialog.UploadUsedFonts;
                 var result = await Task.Run(() => _printService.Print(xmlTemplate, printerSettings, dataSourceType, data, uploadUsedFonts));
                 if (result.IsSuccessful)
                 {
