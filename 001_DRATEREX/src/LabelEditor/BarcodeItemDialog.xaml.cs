@@ -132,6 +132,7 @@ namespace DRATEREX.LabelEditor
                 dataBindingTab.ItemDataFieldFormatString = _barcodeItem.DataFieldFormatString;
 
                 generalTab.ItemComments = _barcodeItem.Comments;
+                generalTab.PrintAsGraphic = _barcodeItem.PrintAsGraphic;
             }
         }     
 

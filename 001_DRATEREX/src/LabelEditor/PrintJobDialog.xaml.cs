@@ -197,7 +197,7 @@ namespace DRATEREX.LabelEditor
             }
 
             parityCB.SelectedIndex = 0;
-            stopBitsCB.SelectedIndex = 0; 
+            stopBitsCB.SelectedIndex = (int)StopBits.One; 
             flowControlCB.SelectedIndex = 0; 
         }
 

@@ -108,6 +108,7 @@ namespace DRATEREX.LabelEditor {
                 }
 
                 generalTab.ItemComments = _shapeItem.Comments;
+                generalTab.PrintAsGraphic = _shapeItem.PrintAsGraphic;
             }
         }
 

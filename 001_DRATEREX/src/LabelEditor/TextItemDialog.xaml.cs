@@ -70,6 +70,7 @@ namespace DRATEREX.LabelEditor {
                 dataBindingTab.ItemDataFieldFormatString = _textItem.DataFieldFormatString;
 
                 generalTab.ItemComments = _textItem.Comments;
+                generalTab.PrintAsGraphic = _textItem.PrintAsGraphic;
             }
         }
 
