@@ -11,7 +11,7 @@ namespace DRATEREX.LabelEditor
     public partial class NewLabelDialog : Window
     {
         /// <summary>
-        /// The unit in which the width and height boxes currently read. Unit_SelectionChanged
+        /// The unit in which the size, gap and mark boxes currently read. Unit_SelectionChanged
         /// converts from it, so it must track every selection change.
         /// </summary>
         Neodynamic.SDK.Printing.UnitType _currentLabelUnit = Neodynamic.SDK.Printing.UnitType.Inch;
@@ -172,12 +172,12 @@ namespace DRATEREX.LabelEditor
             // Example: a width of 4 goes to 101.6 when switching from inches to millimetres.
             var newLabelUnit = (Neodynamic.SDK.Printing.UnitType)Enum.Parse(typeof(Neodynamic.SDK.Printing.UnitType), unitCB.SelectedItem.ToString());
             
-            // Only width and height are converted. Gap and mark lengths keep their numbers under
-            // the new unit.
             widthTB.Text = (Neodynamic.Windows.ThermalLabelEditor.UnitUtils.Convert(_currentLabelUnit, double.Parse(widthTB.Text), newLabelUnit, 2)).ToString();
             heightTB.Text = (Neodynamic.Windows.ThermalLabelEditor.UnitUtils.Convert(_currentLabelUnit, double.Parse(heightTB.Text), newLabelUnit, 2)).ToString();            
+            gapLengthTB.Text = (Neodynamic.Windows.ThermalLabelEditor.UnitUtils.Convert(_currentLabelUnit, double.Parse(gapLengthTB.Text), newLabelUnit, 2)).ToString();
+            markLengthTB.Text = (Neodynamic.Windows.ThermalLabelEditor.UnitUtils.Convert(_currentLabelUnit, double.Parse(markLengthTB.Text), newLabelUnit, 2)).ToString();
 
-            // Updated only after both conversions, so the next change starts from this unit.
+            // Updated only after the conversions, so the next change starts from this unit.
             _currentLabelUnit = newLabelUnit;
 
         }

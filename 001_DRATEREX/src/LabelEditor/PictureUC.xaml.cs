@@ -120,7 +120,7 @@ namespace DRATEREX.LabelEditor
 
         /// <summary>
         /// Re-saves the file in its own RawFormat, keeping its encoding. Missing or unreadable
-        /// files make Image.FromFile throw, and this method does not catch it.
+        /// files make Image.FromFile throw; SelectPicture_Click catches it.
         /// </summary>
         private string ImageToBase64(string path)
         {
@@ -203,9 +203,17 @@ namespace DRATEREX.LabelEditor
 
             if (result == true)
             {
-                fileNameTB.Text = openFileDialog.FileName;
+                try
+                {
+                    _imgItem.SourceBase64 = ImageToBase64(openFileDialog.FileName);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, Properties.Localization.Error, MessageBoxButton.OK, MessageBoxImage.Error);
+                    return;
+                }
 
-                _imgItem.SourceBase64 = ImageToBase64(openFileDialog.FileName);
+                fileNameTB.Text = openFileDialog.FileName;
 
                 UpdatePicturePreview();
 

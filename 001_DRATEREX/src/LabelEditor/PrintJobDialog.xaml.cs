@@ -150,9 +150,8 @@ namespace DRATEREX.LabelEditor
         
         private void LoadLocalInstalledPrinters()
         {
-            // PrintService must be assigned before Init runs; the service constructor does that
-            // before InitializeComponent.
-            _localPrinters = PrintService.LoadInstalledPrinters().ToArray();
+            // Without a print service (the parameterless constructor) the list stays empty.
+            _localPrinters = PrintService?.LoadInstalledPrinters().ToArray();
 
             printersCB.DataContext = _localPrinters;
             printersCB.SelectedItem = null;
@@ -161,10 +160,9 @@ namespace DRATEREX.LabelEditor
                 var defaultPrinterName = LocalPrintServer.GetDefaultPrintQueue().Name;
                 printersCB.SelectedItem = ((string[])printersCB.DataContext).ToList().FirstOrDefault(x => x.Equals(defaultPrinterName));
 
-                // This overwrites the default-printer pick above with the last name containing
-                // "ZDesigner". When no name matches, FindLast returns null and the selection ends
-                // up empty.
-                printersCB.SelectedItem = ((string[])printersCB.DataContext).ToList().FindLast(x => x.Contains("ZDesigner"));
+                // The last name containing "ZDesigner" takes the place of the default-printer pick
+                // above; when no name matches, the default printer stays selected.
+                printersCB.SelectedItem = ((string[])printersCB.DataContext).ToList().FindLast(x => x.Contains("ZDesigner")) ?? printersCB.SelectedItem;
             }
         }
 
