@@ -149,7 +149,6 @@ namespace DRATEREX.LabelEditor
 
         private void OkButton_Click(object sender, RoutedEventArgs e)
         {
-            string d = dataBindingTab.BindingData;
             // Closes the dialog with a true result, and the caller then reads BarcodeItem.
             this.DialogResult = true;
         }

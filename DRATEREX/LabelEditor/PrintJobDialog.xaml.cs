@@ -47,7 +47,7 @@ namespace DRATEREX.LabelEditor
         /// <summary>
         /// IsChecked is bool?, and a null state counts as false.
         /// </summary>
-        public bool UploadUsedFonts { get => uploadFontsRB.IsChecked == true; }
+        public bool UploadUsedFonts { get => uploadFontsCHB.IsChecked == true; }
         public bool UsePrintersRAM { get => fastPrintRB.IsChecked == true; }
 
         public int DPI
@@ -87,7 +87,7 @@ namespace DRATEREX.LabelEditor
             copiesTB.Text = settings.Copies.ToString();
             printOrientationCB.SelectedItem = printOrientationCB.Items.Cast<ComboBoxItem>().First(x => x.Content.ToString() == settings.PrintOrientation.ToString());
             fastPrintRB.IsChecked = settings.UsePrintersRAM;
-            uploadFontsRB.IsChecked = additionalSettings.Item1;
+            uploadFontsCHB.IsChecked = additionalSettings.Item1;
             if(additionalSettings.Item2 != null)
             {
                 hostTB.Text = additionalSettings.Item2.Host;
@@ -194,9 +194,9 @@ namespace DRATEREX.LabelEditor
                 serialPortsCB.SelectedIndex = 0;
             }
 
-            parityCB.SelectedIndex = 0;
+            parityCB.SelectedIndex = (int)Parity.None;
             stopBitsCB.SelectedIndex = (int)StopBits.One; 
-            flowControlCB.SelectedIndex = 0; 
+            flowControlCB.SelectedIndex = (int)Handshake.None; 
         }
 
         private void ConfirmButton_Click(object sender, RoutedEventArgs e)
@@ -338,7 +338,7 @@ namespace DRATEREX.LabelEditor
                         dataSource = LoadedJsonData;
                         break;
                     case DataSourceType.Database:
-                        if (object.Equals(DataSourceType.Database, dataSourceCB.SelectedItem) && !VerifyDatabaseInput())
+                        if (!VerifyDatabaseInput())
                         {
                             MessageBox.Show(Localization.MissingDatabaseCredentials, $"{Localization.Error} - {Localization.NoDatabaseLogin}", MessageBoxButton.OK, MessageBoxImage.Error);
                             return;
